@@ -36,7 +36,7 @@ public class ShopOwner : MonoBehaviour
         {
             // E always hides the inventory, even out of range, but toggles the shop only while the
             // player is inside the trigger.
-            if (canShop) ToggleShopUI();
+            if (canShop) ToggleShopUI(!shopUI.activeSelf);
             inventoryUI.SetActive(false);
         }
     }
