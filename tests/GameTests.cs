@@ -15,7 +15,7 @@ public class GameTests
     [InlineData("click Play|hold RightArrow 3|press I|click Equip Wizard|hold LeftArrow 3", "Wizard(Clone) at (0.30, 0.00)|(0.10, 0.00) facing left, Rogue_walk_01")]
     [InlineData("click Play|wait 25", "sound: Greeting")]
     [InlineData("click Play|wait 24", "!Greeting")]
-    [InlineData("click Play|hold RightArrow 27|press E|press E|hold LeftArrow 5", "shown: Dialog|shown: Shop, Dialog|shown: Dialog|(2.30, 0.00)|shown: Knight")]
+    [InlineData("click Play|hold RightArrow 27|press E|press E|press E|hold LeftArrow 5", "shown: Dialog|shown: Shop, Dialog|shown: Dialog|shown: Shop|shown: Knight")]
     [InlineData("click Play|press I|press E", "shown: Inventory|shown: Knight")]
     [InlineData("click Play|press Escape|click Main menu|click Play|hold RightArrow 3", "shown: Pause|shown: Menu|(0.20, 0.00)")]
     [InlineData("click Quit|click Play", "!Rogue")]
