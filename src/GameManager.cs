@@ -103,8 +103,7 @@ public class GameManager : MonoBehaviour
         // the transform is still valid here.
         PLayerTransform = Player.transform;
         Destroy(Player);
-        GameObject clone= Instantiate(outfit);
-        Player = clone;
+        Player = Instantiate(outfit);
         Player.transform.position = PLayerTransform.position;
     }
 
