@@ -25,10 +25,10 @@ public class GameManager : MonoBehaviour
     {
         CheckPauseInput();
         OpenInventory();
-        MoveInventoryPanel();
+        MoveShopPanel();
     }
 
-    private void MoveInventoryPanel()
+    private void MoveShopPanel()
     {
         // The shop panel jumps to the side of the screen away from the player so it does not cover
         // them.
